@@ -1,0 +1,40 @@
+using System.Diagnostics;
+using System.Net;
+
+namespace BelviLix.Plugins.Solreren.Connection
+{
+    public class WebApplication
+    {
+        private string address = string.Empty;
+        public WebApplication(string address)
+        {
+            this.address = address;
+        }
+
+        public bool OpenInDefaultBrowser(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName))
+            {
+                return false;
+            }
+
+            using (WebClient client = new WebClient())
+            {
+                try
+                {
+                    Process.Start(address);
+                }
+                catch
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public string Response()
+        {
+            return string.Empty;
+        }
+    }
+}
