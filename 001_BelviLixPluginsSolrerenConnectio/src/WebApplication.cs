@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Net;
 
@@ -22,7 +23,14 @@ namespace BelviLix.Plugins.Solreren.Connection
             {
                 try
                 {
-                    Process.Start(address);
+                    if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    {
+                        Process.Start("xdg-open", address);
+                    }
+                    else
+                    {
+                        Process.Start(address);
+                    }
                 }
                 catch
                 {

@@ -1,0 +1,8 @@
+namespace BelviLix.Plugins.Application.ConnectionModule
+{
+    public enum ConnectionMode
+    {
+        Insert,
+        UpdateFrom3D
+    }
+}
