@@ -1,9 +1,7 @@
 #!/usr/bin/env python3
-"""Stand-in for the dimensioning web applications (Solreren's AHU sizing, the hood selection).
-It is the plug-in's HTTP proxy (http_proxy=http://127.0.0.1:<port>, the port is printed first), so the
-plug-in's own addresses reach it unchanged. XML POSTed to a page with session=S is S's request; GET of the
-page shows it; a form POSTed to the page makes S's result: the request with every element named by a form
-field set to its value; GET of a path ending /S.xml answers the result, 404 before."""
+"""Stand-in for the dimensioning web applications, run as the plug-in's HTTP proxy (it prints its port first).
+XML POSTed to a page with session=S is S's request, shown by a GET of the page; a form POSTed to the page makes
+S's result: the request with every element named by a form field set to its value; GET .../S.xml answers it."""
 import html
 import re
 import urllib.parse

@@ -7,7 +7,6 @@ namespace BelviLix.Plugins.Models
         public CommandData(string name, string group, string text, string description, string toolTip, Image largeImage, Image smallImage, Image toolTipImage, bool showText)
         {
             this.Name = name;
-            this.Group = group;
             this.Text = text;
             this.Description = description;
             this.ToolTip = toolTip;
@@ -18,8 +17,6 @@ namespace BelviLix.Plugins.Models
         }
 
         public string Name { get; private set; }
-
-        public string Group { get; private set; }
 
         public string Text { get; private set; }
 
