@@ -73,9 +73,11 @@ namespace Program.Tests
         private static Solid3d LastSolid()
         {
             var database = AcadApplication.DocumentManager.MdiActiveDocument.Database;
-            var transaction = database.TransactionManager.StartTransaction();
-            var space = (BlockTableRecord)transaction.GetObject(database.CurrentSpaceId, OpenMode.ForRead);
-            return (Solid3d)transaction.GetObject(space.Cast<ObjectId>().Last(), OpenMode.ForRead);
+            using (var transaction = database.TransactionManager.StartTransaction())
+            {
+                var space = (BlockTableRecord)transaction.GetObject(database.CurrentSpaceId, OpenMode.ForRead);
+                return (Solid3d)transaction.GetObject(space.Cast<ObjectId>().Last(), OpenMode.ForRead);
+            }
         }
 
         private string Run(string input, string forms)
