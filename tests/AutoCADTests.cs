@@ -36,16 +36,16 @@ namespace Program.Tests
         }
 
         [Theory]
-        [InlineData("ENMP_INSERT\n100,200,0\n\n")]
-        [InlineData("ENMP_INSERT\n\n100,200,0\n")]
-        public void InsertInstallsTheConfiguredUnitAtThePoint(string input)
+        [InlineData("ENMP_INSERT\n100,200,0\n\n", "AHU-1")]
+        [InlineData("ENMP_INSERT\n\n100,200,0\n", "Luftbehandlingsaggregat til køkken, spisestue og opholdsrum på første og anden sal i bygning Ø, med varmegenvinding og køling efter ønske fra bygherren og rådgiveren")]
+        public void InsertInstallsTheConfiguredUnitAtThePoint(string input, string name)
         {
-            this.Run(input, NewUnitForm);
+            this.Run(input, NewUnitForm.Replace("AHU-1", name));
             var box = LastSolid();
 
             Assert.Equal(new Point3d(-1400, -300, -600), box.GeometricExtents.MinPoint);
             Assert.Equal(new Point3d(1600, 700, 600), box.GeometricExtents.MaxPoint);
-            Assert.Equal("AHU-1", AhuXData.Read(box).Name);
+            Assert.Equal(name, AhuXData.Read(box).Name);
         }
 
         [Fact]

@@ -403,6 +403,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public TypedValue(int typeCode, object value)
         {
+            if (typeCode == 1000 && System.Text.Encoding.UTF8.GetByteCount((string)value) > 255)
+            {
+                throw new ArgumentException("Extended data strings hold at most 255 bytes.");
+            }
+
             this.Value = value;
         }
 

@@ -13,6 +13,8 @@ namespace BelviLix.Plugins.AutoCAD.Common
     {
         public const string RegAppName = "BELVILIX_AHU";
 
+        private const int ChunkLength = 255 / 3;
+
         private static readonly DataContractSerializer Serializer = new DataContractSerializer(typeof(BaseBelviLixAhu), BelviLixAhu.GetKnownTypes());
 
         public static void Write(DBObject dbObject, BaseBelviLixAhu ahu)
@@ -21,9 +23,9 @@ namespace BelviLix.Plugins.AutoCAD.Common
             Serializer.WriteObject(stream, ahu);
             var xml = Encoding.UTF8.GetString(stream.ToArray());
             var values = new List<TypedValue> { new TypedValue((int)DxfCode.ExtendedDataRegAppName, RegAppName) };
-            for (var start = 0; start < xml.Length; start += 255)
+            for (var start = 0; start < xml.Length; start += ChunkLength)
             {
-                values.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, xml.Substring(start, Math.Min(255, xml.Length - start))));
+                values.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, xml.Substring(start, Math.Min(ChunkLength, xml.Length - start))));
             }
 
             dbObject.XData = new ResultBuffer(values.ToArray());
