@@ -403,7 +403,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public TypedValue(int typeCode, object value)
         {
-            if (typeCode == 1000 && System.Text.Encoding.UTF8.GetByteCount((string)value) > 255)
+            if (typeCode == (int)DxfCode.ExtendedDataAsciiString && System.Text.Encoding.UTF8.GetByteCount((string)value) > 255)
             {
                 throw new ArgumentException("Extended data strings hold at most 255 bytes.");
             }
