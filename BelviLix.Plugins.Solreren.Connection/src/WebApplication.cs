@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Net;
 
 namespace BelviLix.Plugins.Solreren.Connection
 {
@@ -19,23 +18,20 @@ namespace BelviLix.Plugins.Solreren.Connection
                 return false;
             }
 
-            using (WebClient client = new WebClient())
+            try
             {
-                try
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
                 {
-                    if (Environment.OSVersion.Platform == PlatformID.Unix)
-                    {
-                        Process.Start("xdg-open", address);
-                    }
-                    else
-                    {
-                        Process.Start(address);
-                    }
+                    Process.Start("xdg-open", address);
                 }
-                catch
+                else
                 {
-                    return false;
+                    Process.Start(address);
                 }
+            }
+            catch
+            {
+                return false;
             }
             return true;
         }
