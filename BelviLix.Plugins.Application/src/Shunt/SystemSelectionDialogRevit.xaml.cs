@@ -24,15 +24,15 @@ namespace BelviLix.Plugins.Application.Shunt
             if (HeatingSystemsSupplyCombo.SelectedIndex >= 0 && HeatingSystemsReturnCombo.SelectedIndex >= 0)
             {
                 var supply = HeatingSystemsSupplyCombo.SelectedItem as BelviLixProjectSystem;
-                var retrun = HeatingSystemsReturnCombo.SelectedItem as BelviLixProjectSystem;
+                var returnSystem = HeatingSystemsReturnCombo.SelectedItem as BelviLixProjectSystem;
                 if (supply != null)
                 {
                     this.SupplySystemId = supply.ID;
                 }
 
-                if (retrun != null)
+                if (returnSystem != null)
                 {
-                    this.ReturnSystemId = retrun.ID;
+                    this.ReturnSystemId = returnSystem.ID;
                 }
 
                 this.DialogResult = true;
